@@ -71,17 +71,18 @@ public class Mng_UI : MonoBehaviour
             m_curDistance += deltaDistance;
 
             // Distance is shown as km with two truncated digits, e.g. 12345.6 m gives 12 km, 345
-            // m, then 34, so "12.34km".
+            // m, then 34, so "12.34km"; 12050 m gives 05, so "12.05km".
             long m_curDistLong = (long)m_curDistance;
             long km = m_curDistLong / 1000;
             long m = m_curDistLong % 1000;
             m = m / 10;
 
-            txt_Distance.text = km.ToString() + "." + m + "km";
+            txt_Distance.text = km.ToString() + "." + m.ToString("00") + "km";
 
             // Metres left to the next milestone; distModulo is the position within the current
-            // 5000 m band.
-            long distToGo = staff_DistanceHUD.nodeToGo.Value.distance - m_curDistLong;
+            // 5000 m band. Past the last milestone nodeToGo is null and distToGo is 0, which
+            // neither arms nor fires the hint below.
+            long distToGo = staff_DistanceHUD.nodeToGo == null ? 0 : staff_DistanceHUD.nodeToGo.Value.distance - m_curDistLong;
             long distModulo = distToGo % 5000;
             // Arms once the remaining distance drops into the lowest 1000 m of a 5000 m band while
             // more than 5000 m remain; the hint fires when the modulo wraps back above 1000, so it
