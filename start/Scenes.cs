@@ -220,6 +220,15 @@ public static class Scenes
         over.gameOverMenus.SetActive(false);
 
         Add<EscaperForPG>("EscaperForPG");
+
+        // The menus' buttons also click (Mng_UI.MakeClickSound); Start and the tutorial play their own sounds.
+        foreach (var go in Host.Objects)
+        {
+            if (go.GetComponent<Button>() != null && go.name != "BtnStart" && go.name != "TutPanel")
+            {
+                go.GetComponent<Button>().onClick.AddListener(ui.MakeClickSound);
+            }
+        }
     }
 
     static void Loading()

@@ -71,12 +71,6 @@ namespace UnityEngine
             m_bools[name] = value;
         }
 
-        public bool GetBool(string name)
-        {
-            bool value;
-            return m_bools.TryGetValue(name, out value) && value;
-        }
-
         public void SetTrigger(string name)
         {
             foreach (KeyValuePair<string, KeyValuePair<float, string>> e in m_events)

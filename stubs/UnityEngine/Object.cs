@@ -242,16 +242,6 @@ namespace UnityEngine
             }
         }
 
-        public int childCount
-        {
-            get { return children.Count; }
-        }
-
-        public Transform GetChild(int index)
-        {
-            return children[index];
-        }
-
         internal void TakeOver(Transform old)
         {
             m_position = old.m_position;
