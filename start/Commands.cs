@@ -7,8 +7,6 @@ using UnityEngine.UI;
 
 public class Commands
 {
-    const float frameTime = 0.02f;
-
     readonly TextWriter output;
 
     public Commands(TextWriter output)
@@ -91,7 +89,7 @@ public class Commands
 
     static int Frames(float seconds)
     {
-        return (int)System.Math.Round(seconds / frameTime);
+        return (int)System.Math.Round(seconds / Host.FrameTime);
     }
 
     // Runs frames, each after its input, until done or the game quits.

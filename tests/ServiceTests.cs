@@ -17,15 +17,6 @@ static class Visit
             + ",\"isFBClicked\":" + b + "}";
     }
 
-    // Starts a run and lets the car drift into the curb: with a best of 7000 or more the run ends and the
-    // game over menu moves on to the results screen.
-    public static void ToResults(Game game)
-    {
-        game.StartRun();
-        game.Run("wait 7");
-        Assert.Equal("Loading", Host.SceneName);
-    }
-
     public static void ToSettings(Game game)
     {
         game.Run("wait 4", "click BtnSetting");
@@ -57,7 +48,7 @@ public class GameServiceTests
         using (var game = new Game(Visit.Save(9000)))
         {
             NPBinding.AddScoreForTest("rival", 20000);
-            Visit.ToResults(game);
+            Play.ToResults(game);
             Assert.Contains(shown, game.Run("click " + button));
         }
     }
@@ -76,7 +67,7 @@ public class GameServiceTests
         {
             for (int i = 1; i < rank; i++) NPBinding.AddScoreForTest("rival" + i, 10000 + i);
             NPBinding.AddScoreForTest("local_player", 9000);
-            Visit.ToResults(game);
+            Play.ToResults(game);
             Assert.Contains("txt_UserRank: Ranking : " + text + "\n", game.Run("show").Replace("\r", ""));
         }
     }
@@ -88,7 +79,7 @@ public class GameServiceTests
         using (var game = new Game(Visit.Save(9000)))
         {
             Mng_Game.Instance.adCounter = 4;
-            Visit.ToResults(game);
+            Play.ToResults(game);
             Assert.Contains("[AdMob] interstitial shown", game.Run("click BtnRestart"));
         }
     }
@@ -101,7 +92,7 @@ public class AdAndStoreTests
     {
         using (var game = new Game(Visit.Save(9000, coins: 5)))
         {
-            Visit.ToResults(game);
+            Play.ToResults(game);
             int coins = UserProp_N_Mstone.Instance.NumCoin;
             game.Run("click BtnVideoNCoin");
             Assert.Equal(coins + 20, UserProp_N_Mstone.Instance.NumCoin);
@@ -114,7 +105,7 @@ public class AdAndStoreTests
     {
         using (var game = new Game(Visit.Save(9000)))
         {
-            Visit.ToResults(game);
+            Play.ToResults(game);
             Assert.Contains("[Store] purchase of no_ads failed", game.Run("click BtnNoAd"));
             Assert.False(UserProp_N_Mstone.Instance.isNoAdPurchased);
             Assert.False(Mng_Scene_Loading.Instance.preLoader.activeSelf);
@@ -139,7 +130,7 @@ public class AdAndStoreTests
         using (var game = new Game(Visit.Save(9000)))
         {
             Store.MarkPaidForTest("no_ads");
-            Visit.ToResults(game);
+            Play.ToResults(game);
             game.Run("click BtnNoAd");
             Assert.True(UserProp_N_Mstone.Instance.isNoAdPurchased);
             Assert.False(Mng_Scene_Loading.Instance.preLoader.activeSelf);
@@ -164,7 +155,7 @@ public class PlayerDataTests
             game.Run("wait 4");
             Assert.Equal(5, UserProp_N_Mstone.Instance.NumCoin);
             Assert.True(Mng_Game.Instance.isRateUsClicked && Mng_Game.Instance.isFBClicked);
-            Visit.ToResults(game);
+            Play.ToResults(game);
             Assert.InRange(UserProp_N_Mstone.Instance.userLastScore, 1, 8999);
             Assert.Equal(9000, UserProp_N_Mstone.Instance.UserRecord);
             Assert.Contains("txt_UserRecord: Best : 9 KM", game.Run("show"));
@@ -256,11 +247,11 @@ public class DistanceHudTests
 
 public class RateUsTests
 {
-    // Seed 7: the results screen's 1-in-10 roll shows the pop-up (a best over 10000, not rated yet).
+    // Seed 4: the results screen's 1-in-10 roll shows the pop-up (a best over 10000, not rated yet).
     static Game ToPopup()
     {
-        var game = new Game(Visit.Save(12000), 7);
-        Visit.ToResults(game);
+        var game = new Game(Visit.Save(12000), 4);
+        Play.ToResults(game);
         Assert.True(Staff_RateUs.Instance.rateUsPanel.activeSelf);
         return game;
     }

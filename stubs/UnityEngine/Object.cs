@@ -19,9 +19,7 @@ namespace UnityEngine
 
         public static void DontDestroyOnLoad(Object target)
         {
-            Transform t = target is Component c ? c.transform : ((GameObject)target).transform;
-            while (!(t.parent is null)) t = t.parent;
-            t.gameObject.keep = true;
+            Host.Root(target is Component c ? c.gameObject : (GameObject)target).keep = true;
         }
 
         static bool IsNull(Object o)
