@@ -62,13 +62,13 @@ public class Mng_Admob : MonoBehaviour
         Debug.Log("[AdMob] interstitial requested");
     }
 
-    // Each request shows once.
+    // Once shown and closed, the next interstitial is loaded, as the game's ad manager does.
     public void ShowInterstitial()
     {
         if (isInterstitialLoaded)
         {
-            isInterstitialLoaded = false;
             Debug.Log("[AdMob] interstitial shown");
+            RequestInterstitial();
         }
         else
         {

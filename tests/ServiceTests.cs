@@ -1,4 +1,4 @@
-// Issue 3's services and issue 4's player data, through the scenes as start/ joins them.
+// The game services, ads, store, save, milestones, distance HUD and rate-us, through the scenes as start/ joins them.
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -72,15 +72,18 @@ public class GameServiceTests
         }
     }
 
-    // The fifth results screen (ad counter 4) queues the interstitial that the intro requested; Restart shows it.
+    // Ad counters 4 and 9 each queue an interstitial; each Restart shows one, the next loaded once the first is shown.
     [Fact]
-    public void AdCounterFour_RestartShowsInterstitial()
+    public void AdCounterFourAndNine_EachRestartShowsInterstitial()
     {
         using (var game = new Game(Visit.Save(9000)))
         {
-            Mng_Game.Instance.adCounter = 4;
-            Play.ToResults(game);
-            Assert.Contains("[AdMob] interstitial shown", game.Run("click BtnRestart"));
+            foreach (int counter in new[] { 4, 9 })
+            {
+                Mng_Game.Instance.adCounter = counter;
+                Play.ToResults(game);
+                Assert.Contains("[AdMob] interstitial shown", game.Run("click BtnRestart"));
+            }
         }
     }
 }
