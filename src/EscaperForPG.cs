@@ -4,9 +4,8 @@ public class EscaperForPG : MonoBehaviour {
 
 	// Update is called once per frame
 	void Update () {
-		// GetKey fires on every frame the key is held, so the setting toggle can flip back and
-		// forth while held.
-		if (Input.GetKey("escape")){
+		// GetKeyDown fires once a press, so a held key acts only once.
+		if (Input.GetKeyDown("escape")){
 			if(Mng_Scene_Playground.Instance.MyPlaySceneStatus == PlaySceneStatus.ReadyForPlay)
 			{
 				Debug.Log("I will quit this game.");

@@ -78,8 +78,6 @@ public class Mng_GameOverMenu : MonoBehaviour {
     #region OnPressed_Buttons
     public void OnPressed_BtnContinue()
     {
-        // Saves before the coins are spent, so the deduction is not in this save.
-        Save_Load.Instance.SaveLocal();
         if(UserProp_N_Mstone.Instance.NumCoin >= CoinRequiredForCntn)
         {
             UserProp_N_Mstone.Instance.NumCoin -= CoinRequiredForCntn;
@@ -87,6 +85,8 @@ public class Mng_GameOverMenu : MonoBehaviour {
 
             Mng_Scene_Playground.Instance.MyPlaySceneStatus = PlaySceneStatus.InPlay;
         }
+        // Saves after the coins are spent, so the deduction is in this save.
+        Save_Load.Instance.SaveLocal();
     }
     public void OnPressed_BtnRestart()
     {

@@ -149,8 +149,8 @@ public class Mng_NP_Android : MonoBehaviour {
     {
 		retrievingScoreCase = RetrievingScoresCase.FromLBUI;
         Debug.Log("Show Leaderboard UI with Global ID called");
-        // Depends on m_curLeaderboard, which only exists after a successful sign-in.
-        NPBinding.GameServices.ShowLeaderboardUIWithGlobalID(_leaderboadGID, m_curLeaderboard.TimeScope,
+        // m_curLeaderboard only exists after a successful sign-in; without it the board is asked for all time.
+        NPBinding.GameServices.ShowLeaderboardUIWithGlobalID(_leaderboadGID, m_curLeaderboard == null ? eLeaderboardTimeScope.AllTime : m_curLeaderboard.TimeScope,
         (_error)=>{
             Debug.Log("Leaderboard view dismissed.");
             Debug.Log(string.Format("Error= {0}.", _error));

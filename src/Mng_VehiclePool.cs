@@ -132,7 +132,7 @@ public class Mng_VehiclePool : MonoBehaviour {
             StartCoroutine(SpawnPattern_Hard());
         } else if ((count++ & 1) == 0) {
             if (Mng_UI.Instance.m_curDistance < 13000) {
-                StartCoroutine(SpawnPattern_Easy(DelayFactorForEasy - count * 0.2f));
+                StartCoroutine(SpawnPattern_Easy(Mathf.Max(1f, DelayFactorForEasy - count * 0.2f)));
             } else if (Mng_UI.Instance.m_curDistance < 21000) {
                 StartCoroutine(SpawnPattern_00());
             } else if (Mng_UI.Instance.m_curDistance < 28000) {

@@ -87,6 +87,6 @@ public class PlayerMove : MonoBehaviour
 		// Update La Position vers qui la voiture doit se rotationner en direction
 		posLookAt = new Vector3(rgdbody.velocity.x * coef_Rotating, 0, BGMove.Instance.scrollSpeed);
 		posLookAt += this.transform.position;
-		rgdbody.rotation = Quaternion.LookRotation(posLookAt);
+		rgdbody.rotation = Quaternion.LookRotation(posLookAt - this.transform.position);
 	}
 }

@@ -61,8 +61,8 @@ public class Staff_DistanceHUD : MonoBehaviour
 			}
 			else if ( UserProp_N_Mstone.Instance.UserRecord > 5000)
 			{
-				Staff_Instruction.Instance.IsWorking = true;
 				Staff_Instruction.Instance.GetComponent<Text>().text = "Lets Try " + nodeToGo.Next.Value.name + "!";
+				Staff_Instruction.Instance.IsWorking = true;
 
 			}
 

@@ -23,7 +23,7 @@ public class Staff_Scoreboard : MonoBehaviour
 
 	void Update()
 	{
-		if(isAllBtnPop && Input.GetKey("escape"))
+		if(isAllBtnPop && Input.GetKeyDown("escape"))
 		{
 			Mng_Scene_Loading.Instance.OnPressed_BtnRestart();
 		}

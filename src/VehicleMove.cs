@@ -45,10 +45,11 @@ public class VehicleMove : MonoBehaviour {
             return;
         }
 
-        // Runs only while damaged; the iterator is invoked without StartCoroutine, so this call
-        // does not run its body.
-        if (isVehicleDmged)
-            Delay_N_Force();
+        // Once a hit: the push starts and the flag is cleared until the next collision.
+        if (isVehicleDmged) {
+            isVehicleDmged = false;
+            StartCoroutine(Delay_N_Force());
+        }
     }
 
     public void InactivateTheCar() {
@@ -82,8 +83,7 @@ public class VehicleMove : MonoBehaviour {
             EffectManager.Instance.PlayRandomAudio(EffectManager.Instance.audios_hit);
         }
         
-        // Set for every collision, including car-to-car bumps, and cleared again on reactivation
-        // or leaving the road.
+        // Set for every collision, including car-to-car bumps; OnUpdate clears it as it starts the push.
         isVehicleDmged = true;
     }
 

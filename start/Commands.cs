@@ -48,6 +48,10 @@ public class Commands
         {
             Host.MouseHeld = false;
         }
+        else if ((command == "hold" || command == "release") && words.Length == 2 && System.Enum.TryParse(words[1], true, out key))
+        {
+            Host.HoldKey(key, command == "hold");
+        }
         else if (command == "key" && words.Length == 2 && System.Enum.TryParse(words[1], true, out key))
         {
             Host.PressKey(key);

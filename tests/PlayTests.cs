@@ -92,6 +92,7 @@ public class JobTests
             float x = Play.Player.position.x;
             game.Run("hold", "wait 1");
             Assert.True(body.velocity.x < 0f && Play.Player.position.x < x);
+            Assert.True(body.rotation.y < 0f, "heads left, whatever the car's place on the road");
             x = Play.Player.position.x;
             game.Run("release", "wait 2");
             Assert.True(body.velocity.x > 0f && Play.Player.position.x > x);
@@ -255,6 +256,9 @@ public class JobTests
             Assert.False(Mng_UI.Instance.greyPanel.activeSelf);
             game.Run("click BtnSetting", "click BtnSetting");
             Assert.False(Mng_Setting.Instance.settingMenus.activeSelf);
+            // A held escape leaves the settings once and does not go on to quit.
+            game.Run("click BtnSetting", "hold escape", "wait 0.2", "release escape");
+            Assert.Equal(PlaySceneStatus.Start, Play.Status);
             Assert.False(Host.QuitRequested);
             game.Run("key escape");
             Assert.True(Host.QuitRequested);
@@ -278,6 +282,12 @@ public class JobTests
             Transform car = Assert.Single(traffic.carNormal.arrayChild, t => t.gameObject.activeSelf);
             Assert.Contains(car.position.x, new[] { 1f, 10f });
             Assert.Equal(-30f, car.GetComponent<Rigidbody>().velocity.z, 2);
+            // Below 13000 each easy pattern waits less between its cars, but never under one base delay.
+            foreach (Collider collider in PlayerMove.Instance.GetComponents<Collider>()) collider.enabled = false;
+            Mng_UI.Instance.m_curDistance = 2000f;
+            string[] easy = game.Run("drive 60").Split('\n').Where(l => l.StartsWith("Sapwn Easy Pattern")).ToArray();
+            Assert.True(easy.Length > 6);
+            Assert.All(easy, l => Assert.True(float.Parse(l.Substring(l.LastIndexOf(' ')), System.Globalization.CultureInfo.InvariantCulture) >= 1f, l));
         }
     }
 
@@ -363,8 +373,10 @@ public class BranchTests
             Play.ToResults(game);
             game.Run("key escape", "wait 0.1");
             Assert.Equal("Loading", Host.SceneName);
-            game.Run("wait 1.5", "key escape", "wait 0.1");
+            // Held on, it restarts once and does not quit the playground that waits for Start.
+            game.Run("wait 1.5", "hold escape", "wait 1");
             Assert.Equal("Playground", Host.SceneName);
+            Assert.False(Host.QuitRequested);
         }
     }
 

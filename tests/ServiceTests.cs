@@ -36,6 +36,9 @@ public class GameServiceTests
             Assert.Contains("Sign-In Failed", output);
             Assert.Equal("Playground", Host.SceneName);
             Assert.Equal(9000, UserProp_N_Mstone.Instance.UserRecord);
+            Play.Begin(game);
+            Play.Crash(game);
+            Assert.Contains("Error= The local user is not signed in.", game.Run("click BtnLBoard"));
         }
     }
 

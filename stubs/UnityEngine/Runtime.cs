@@ -109,15 +109,10 @@ namespace UnityEngine
             get { return new Touch[0]; }
         }
 
-        public static bool GetKey(string name)
+        public static bool GetKeyDown(string name)
         {
             KeyCode key;
-            return Enum.TryParse(name, true, out key) && GetKey(key);
-        }
-
-        public static bool GetKey(KeyCode key)
-        {
-            return Host.keysDown.Contains(key);
+            return Enum.TryParse(name, true, out key) && GetKeyDown(key);
         }
 
         public static bool GetKeyDown(KeyCode key)
@@ -162,6 +157,11 @@ namespace UnityEngine
         public static float Clamp(float value, float min, float max)
         {
             return value < min ? min : value > max ? max : value;
+        }
+
+        public static float Max(float a, float b)
+        {
+            return a > b ? a : b;
         }
 
         public static float Repeat(float t, float length)
