@@ -95,7 +95,7 @@ public class Mng_VehiclePool : MonoBehaviour {
     void Update() {
         // No traffic until 1200 distance, and a new pattern starts only after the previous
         // coroutine clears the busy flag.
-        if((int)Mng_Scene_Playground.Instance.MyPlaySceneStatus >= (int)PlaySceneStatus.InPlay && Mng_UI.Instance.m_curDistance > 1200 && !isUnderSpawningCoroutine) {
+        if(Mng_Scene_Playground.Instance.MyPlaySceneStatus >= PlaySceneStatus.InPlay && Mng_UI.Instance.m_curDistance > 1200 && !isUnderSpawningCoroutine) {
             CallByPattern();
         }
     }
