@@ -250,7 +250,7 @@ public class Mng_NP_Android : MonoBehaviour {
     }
 
 
-    // #3  Load Achievements.This function loads achievements from GameCenter server and updates the cache that is already initialised on device.
+    // Load Achievements.This function loads achievements from GameCenter server and updates the cache that is already initialised on device.
     public void LoadAchievements()
     {
         Debug.Log("Load Achievement is called.");
@@ -278,7 +278,7 @@ public class Mng_NP_Android : MonoBehaviour {
 
     }
 
-    // #3 Get Achievement descriptions
+    // Get Achievement descriptions
     public void GetAchievementDescList()
     {
         Debug.Log("Get achievement desc List called.");
@@ -300,7 +300,6 @@ public class Mng_NP_Android : MonoBehaviour {
     }
 	
 
-    // #3
     // Display achievements UI
     public void ShowAchievementUI()
     {
