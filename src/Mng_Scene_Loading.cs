@@ -138,8 +138,8 @@ public class Mng_Scene_Loading : MonoBehaviour {
             MakeSound(audio_fanfar, true, true);
             ptc_Confetti.Play();
         }
-        // UserRecord is divided by 1000 to show kilometres. If it is integral, this truncates:
-        // 12345 shows as "12 KM".
+        // UserRecord is a long, so dividing it by 1000 to show kilometres truncates: 12345 shows
+        // as "12 KM".
         txt_UserRecord.text = "Best : " +(UserProp_N_Mstone.Instance.UserRecord/1000).ToString()+ " KM";
 
         // English ordinal suffix. The % 100 checks turn 11, 12 and 13 (and 111 and so on) into

@@ -160,8 +160,8 @@ public class Mng_Scene_Playground : MonoBehaviour {
     {
         yield return new WaitForSeconds(0.2f);
         Mng_NP_Android.Instance.retrievingScoreCase = RetrievingScoresCase.ForUpdatingUserScore;
-        // The distance is truncated to a long. UserRecord's setter presumably compares it against
-        // the best; this code only assigns it.
+        // The distance is rounded to a long. UserRecord's setter keeps it only when it beats the
+        // best; this code only assigns it.
         UserProp_N_Mstone.Instance.userLastScore = System.Convert.ToInt64(Mng_UI.Instance.m_curDistance);
         UserProp_N_Mstone.Instance.UserRecord = UserProp_N_Mstone.Instance.userLastScore;
 
